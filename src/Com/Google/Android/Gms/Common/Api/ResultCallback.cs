@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.SocialPlatforms;
+
+namespace Com.Google.Android.Gms.Common.Api {
+    public interface ResultCallback<R> where R : Result {
+
+        void onResult(R result);
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class GameObjectDeactivate : MonoBehaviour {
+	public void DeactivateGameObject ()
+    {
+        gameObject.SetActive (false);
+    }
+}
