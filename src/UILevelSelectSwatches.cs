@@ -264,8 +264,8 @@ public class UILevelSelectSwatches : MonoBehaviour {
     }
 
     IEnumerator Inertia(float initContainerPos, float dragSpeed) {
-        // Target adds speed with no direction, so coasting always moves toward positive x.
-        float targetPos = initContainerPos + dragSpeed;
+        // Target lies dragSpeed further along the flick's direction.
+        float targetPos = initContainerPos + dragSpeed * touchDirection;
 
         // Stops within 2 units of target; hitting either bound clamps and stops it.
         while (Mathf.Abs(levelButtonsContainer.localPosition.x - targetPos) > 2f) {
