@@ -199,7 +199,7 @@ public class IAPManager : MonoBehaviour, IStoreListener
             Debug.Log (string.Format ("ProcessPurchase: PASS. Product: '{0}'", args.purchasedProduct.definition.id));
 
             /** Add coins */
-            uiStoreInstance.GetComponent<UIStore>().BuyCoins (100);
+            instance.uiStoreInstance.GetComponent<UIStore>().BuyCoins (100);
             PurchasesBgCanvasStates (true);
 
         } else if (String.Equals (args.purchasedProduct.definition.id, PRODUCT_COINSPURCHASE2, StringComparison.Ordinal)) {
@@ -208,7 +208,7 @@ public class IAPManager : MonoBehaviour, IStoreListener
 
             /** Add coins */
 
-            uiStoreInstance.GetComponent<UIStore>().BuyCoins (250);
+            instance.uiStoreInstance.GetComponent<UIStore>().BuyCoins (250);
             PurchasesBgCanvasStates (true);
 
         } else if (String.Equals (args.purchasedProduct.definition.id, PRODUCT_COINSPURCHASE3, StringComparison.Ordinal)) {
@@ -216,7 +216,7 @@ public class IAPManager : MonoBehaviour, IStoreListener
 
             /** Add coins */
 
-            uiStoreInstance.GetComponent<UIStore>().BuyCoins (500);
+            instance.uiStoreInstance.GetComponent<UIStore>().BuyCoins (500);
             PurchasesBgCanvasStates (true);
 
 
