@@ -32,7 +32,7 @@ while (!EngineHost.quit && (line = Console.ReadLine()) != null) {
         EngineHost.Objects<Text>().ForEach(t => Console.WriteLine("  " + t.gameObject.name + ": " + t.text.Replace("\n", "")));
         EngineHost.Objects<Button>().ForEach(b => Console.WriteLine("  [" + b.gameObject.name + "]" + (EngineHost.Clickable(b.gameObject) ? "" : " can't be clicked")));
     }
-    else if (target is null || !"click enter slide".Contains(words[0])) {
+    else if (target is null || System.Array.IndexOf(new[] { "click", "enter", "slide" }, words[0]) < 0) {
         Console.WriteLine("Commands: click NAME, esc, drag DX, enter NAME, slide NAME VALUE, wait SECONDS, look" + (words.Length > 1 ? " (no active " + words[1] + ")" : ""));
     }
     else if (words[0] == "click") {
