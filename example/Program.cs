@@ -33,7 +33,7 @@ while (!EngineHost.quit && (line = Console.ReadLine()) != null) {
         EngineHost.Objects<Button>().ForEach(b => Console.WriteLine("  [" + b.gameObject.name + "]" + (EngineHost.Clickable(b.gameObject) ? "" : " can't be clicked")));
     }
     else if (target is null || System.Array.IndexOf(new[] { "click", "enter", "slide" }, words[0]) < 0) {
-        Console.WriteLine("Commands: click NAME, esc, drag DX, enter NAME, slide NAME VALUE, wait SECONDS, look" + (words.Length > 1 ? " (no active " + words[1] + ")" : ""));
+        Console.WriteLine("Commands: click NAME, esc, drag DX, enter NAME, slide NAME VALUE, wait SECONDS, look" + (words.Length > 1 && target is null ? " (no active " + words[1] + ")" : ""));
     }
     else if (words[0] == "click") {
         EngineHost.Click(target);
