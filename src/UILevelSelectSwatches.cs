@@ -87,6 +87,7 @@ public class UILevelSelectSwatches : MonoBehaviour {
 
             if (Input.GetTouch(0).phase == TouchPhase.Began) {
                 initTouchPos = Input.GetTouch(0).position;
+                touchSpeed = 0;
             }
 
             else if (Input.GetTouch(0).phase == TouchPhase.Moved) {
@@ -107,8 +108,11 @@ public class UILevelSelectSwatches : MonoBehaviour {
             }
 
             else if (Input.GetTouch(0).phase == TouchPhase.Ended) {
-                // touchSpeed keeps the last moved value, so a tap after a drag still takes this
-                // branch.
+                if (InertiaCoroutine != null) {
+                    StopCoroutine(InertiaCoroutine);
+                }
+
+                // touchSpeed keeps this touch's last moved value; a tap leaves it 0 and snaps.
                 if (touchSpeed > 0) {
                     // Inertia only starts strictly inside the bounds; at either end the release
                     // neither coasts nor snaps.

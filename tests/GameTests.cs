@@ -155,6 +155,11 @@ public class GameTests {
         Wait(2);
         Assert.Equal(-540 * 9, ContainerX());
         Assert.Equal(0.25f, Find("Gradient").GetComponent<RawImage>().uvRect.x);
+        // A later tap, the finger shifting 3 pixels as it lifts, snaps in place and does not coast.
+        EngineHost.Touch(new Touch { phase = TouchPhase.Began, position = new Vector2(540, 960) });
+        EngineHost.Touch(new Touch { phase = TouchPhase.Ended, position = new Vector2(543, 960), deltaPosition = new Vector2(3, 0) });
+        Wait(2);
+        Assert.Equal(-540 * 9, ContainerX());
     }
 
     [Fact]
