@@ -70,7 +70,7 @@ public class GameLoader : MonoBehaviour {
         // nothing.
         if (GameManager.instance.ConsumeHeart(GameManager.instance.buildIndex + 1))
         {
-            SceneManager.LoadScene((GameManager.instance.buildIndex + 1));
+            SceneManager.LoadScene(GameManager.instance.buildIndex + 1);
             GameManager.instance.UnfreezeTime();
 
             if (AdsManager.instance.bannerView != null)

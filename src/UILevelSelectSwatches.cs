@@ -41,7 +41,7 @@ public class UILevelSelectSwatches : MonoBehaviour {
     void Start() {
         // Spacing is half the canvas reference width, so with a 1080 reference buttons sit 540
         // units apart.
-        buttonSpacing = (CanvasLevelSelect.referenceResolution.x / 2);
+        buttonSpacing = CanvasLevelSelect.referenceResolution.x / 2;
         InstantiateLevelButtons();
 
         for (int i = 0; i < levelButtonList.Count; i++) {
@@ -142,8 +142,8 @@ public class UILevelSelectSwatches : MonoBehaviour {
             GameObject levelButton = Instantiate(levelButtonPrefab);
             levelButton.GetComponent<Image>().sprite = swatch;
             levelButton.transform.Find("Text_LevelName").GetComponent<Text>().text = DataLevels.LevelName[i];
-            levelButton.transform.Find("Text_LevelNumber").GetComponent<Text>().text = "LEVEL " + (i).ToString();
-            levelButton.name = "Button_Level_" + (i).ToString();
+            levelButton.transform.Find("Text_LevelNumber").GetComponent<Text>().text = "LEVEL " + i.ToString();
+            levelButton.name = "Button_Level_" + i.ToString();
 
             // Tag comes from the sprite name; a sprite naming no season keeps the prefab's tag.
             if (swatch.name.Contains("Spring")) {
@@ -181,7 +181,7 @@ public class UILevelSelectSwatches : MonoBehaviour {
             if (!button.GetComponent<Button>().interactable) {
                 // Spawned at the button's world position and then parented, so it stays over the
                 // button.
-                GameObject buttonOverlay = Instantiate(buttonOverlayPrefab, button.position, button.rotation) as GameObject;
+                GameObject buttonOverlay = Instantiate(buttonOverlayPrefab, button.position, button.rotation);
                 buttonOverlay.tag = button.tag;
 
                 if (buttonOverlay.CompareTag("Spring")) {
